@@ -6,8 +6,9 @@ using System.Windows.Controls;
 namespace ValleTra
 {
     /// <summary>
-    /// Modal dialogs owned by the active window. Each one has closed by the time its task is
-    /// returned, so callers can simply await it.
+    /// Modal dialogs owned by the window that is active when they are asked for. Each opens once
+    /// the dispatcher has finished the current work, such as a drop, and its task completes when
+    /// it closes.
     /// </summary>
     public static class MsgDialogs
     {
@@ -16,8 +17,7 @@ namespace ValleTra
         /// </summary>
         public static Task MsgInfo(string title, string message, string ok)
         {
-            CreateDialog(title, CreateText(message), ok, null, out _).ShowDialog();
-            return Task.CompletedTask;
+            return ShowAsync(CreateDialog(title, CreateText(message), ok, null, out _));
         }
 
         /// <summary>
@@ -25,14 +25,14 @@ namespace ValleTra
         /// </summary>
         public static Task<bool> MsgQuestion(string title, string message, string yes, string no)
         {
-            return Task.FromResult(CreateDialog(title, CreateText(message), yes, no, out _).ShowDialog() == true);
+            return ShowAsync(CreateDialog(title, CreateText(message), yes, no, out _));
         }
 
         /// <summary>
         /// Asks for a password. OK is enabled once at least minLength characters are typed.
         /// </summary>
         /// <returns>The password typed, or null when the dialog is cancelled or closed.</returns>
-        public static Task<string> PwdDialog(string title, string message, string header, string placeHolder, string ok, string cancel, int minLength)
+        public static async Task<string> PwdDialog(string title, string message, string header, string placeHolder, string ok, string cancel, int minLength)
         {
             PasswordBox passwordBox = new PasswordBox() { Padding = new Thickness(2) };
             TextBlock placeHolderText = new TextBlock()
@@ -60,7 +60,15 @@ namespace ValleTra
             };
             passwordBox.Loaded += (sender, e) => passwordBox.Focus();
 
-            return Task.FromResult(window.ShowDialog() == true ? passwordBox.Password : null);
+            return await ShowAsync(window) ? passwordBox.Password : null;
+        }
+
+        /// <summary>
+        /// True when the OK button closed the dialog.
+        /// </summary>
+        private static Task<bool> ShowAsync(Window window)
+        {
+            return window.Dispatcher.InvokeAsync(() => window.ShowDialog() == true).Task;
         }
 
         private static TextBlock CreateText(string text)

@@ -228,7 +228,7 @@ namespace SelnoNor.ViewModels
         {
             try
             {
-                X509Certificate2 test = new X509Certificate2(InputPfxFile, Password);
+                using X509Certificate2 test = new X509Certificate2(InputPfxFile, Password);
                 return true;
 
             }

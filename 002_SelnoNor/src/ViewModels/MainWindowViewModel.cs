@@ -180,15 +180,19 @@ namespace SelnoNor.ViewModels
 
             if (string.IsNullOrEmpty(InputPfxFile)) return;
 
-                // Repeats until the file opens with Password or the user declines to retry.
+                // Repeats until the file opens with Password or the user declines or cancels a retry.
                 while (!TestPassword())
                 {
                   
                 if (await MsgDialogs.MsgQuestion(TextsProvider.Error, TextsProvider.IncorrectPassword, TextsProvider.Yes, TextsProvider.No))
                     {
-                        // The result is ignored. A cancel here leaves Password null, and the loop
-                        // tests that value next.
-                        await AskForPasswordAsync();
+                        // A cancel clears the path and stops loading, as above, so a null Password
+                        // never reaches LoadPfx.
+                        if (!await AskForPasswordAsync())
+                        {
+                            PasswordInputIsEmpty();
+                            return;
+                        }
                     }
                     else
                     {

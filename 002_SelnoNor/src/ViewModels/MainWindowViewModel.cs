@@ -31,9 +31,9 @@ namespace SelnoNor.ViewModels
         private string _outputPfxFile;
         private string _password;
         private string _targetCsp;
-        private bool _czCheckced;
-        private bool _skCheckced;
-        private bool _enCheckced;
+        private bool _czChecked;
+        private bool _skChecked;
+        private bool _enChecked;
         /// <summary>
         /// Replaced only when a file loads successfully. Every save starts again from this store,
         /// so saving twice with different TargetCsp values gives independent results.
@@ -119,11 +119,11 @@ namespace SelnoNor.ViewModels
         {
             get
             {
-                return _czCheckced;
+                return _czChecked;
             }
             set
             {
-                _czCheckced = value;
+                _czChecked = value;
                 OnPropertyChanged(nameof(CzChecked));
             }
         }
@@ -131,11 +131,11 @@ namespace SelnoNor.ViewModels
         {
             get
             {
-                return _skCheckced;
+                return _skChecked;
             }
             set
             {
-                _skCheckced = value;
+                _skChecked = value;
                 OnPropertyChanged(nameof(SkChecked));
             }
         }
@@ -143,11 +143,11 @@ namespace SelnoNor.ViewModels
         {
             get
             {
-                return _enCheckced;
+                return _enChecked;
             }
             set
             {
-                _enCheckced = value;
+                _enChecked = value;
                 OnPropertyChanged(nameof(EnChecked));
             }
         }
@@ -300,11 +300,11 @@ namespace SelnoNor.ViewModels
         {
             // Relies on the preview having let through exactly one file path.
             string[] files = (string[])e.Data.GetData(DataFormats.FileDrop);
-            string file1 = files[0];
-            InputPfxFile = file1;
+            string file = files[0];
+            InputPfxFile = file;
             // Brings the window to the front before the password prompt opens.
             windowSender.Activate();
-            await SelectFileAsync(file1);
+            await SelectFileAsync(file);
         }
 
         private void ChangeLng(object lng)

@@ -170,8 +170,7 @@ namespace SelnoNor.ViewModels
                 InputPfxFile = (preselected != null) ? (string)preselected : openFileDialog.FileName;
                 // Null from the password dialog means cancel, so the path is cleared and loading
                 // stops.
-                bool output = await AskForPasswordAsync();
-                if (!output)
+                if (!await AskForPasswordAsync())
                 {
                     PasswordInputIsEmpty();
                     return;
@@ -221,7 +220,7 @@ namespace SelnoNor.ViewModels
 
             Password = output;
             // Only null counts as cancel. An empty string is passed on as a password.
-            return (output != null) ? true : false;
+            return output != null;
 
         }
 
@@ -236,7 +235,7 @@ namespace SelnoNor.ViewModels
                 return true;
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }

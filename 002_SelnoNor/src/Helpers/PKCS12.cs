@@ -20,7 +20,7 @@ namespace SelnoNor.Helpers
         {
             // Create new store
             Pkcs12Store store = new Pkcs12StoreBuilder()
-                .SetCertAlgorithm(new DerObjectIdentifier(Oid.KeyTripleDESOid))
+                .SetKeyAlgorithm(new DerObjectIdentifier(Oid.KeyTripleDESOid))
                 .SetCertAlgorithm(new DerObjectIdentifier(Oid.KeyTripleDESOid))
                 .SetUseDerEncoding(true)
                 .Build();
